@@ -47,8 +47,8 @@ public static class Scenes
         s_thirdBoss = BossPrefab<ThirdBoss>(false);
         s_endlessBoss = BossPrefab<EndLessFirstBoss>(true);
         s_endlessSecondBoss = BossPrefab<EndlessSecondBoss>(true);
-        Host.BuildList(Menu, Story, Tutorial, () => Climb(s_boss, "Now I got to jump faster, those spikes look deadly!"),
-            () => Climb(s_secondBoss, null), () => Climb(s_thirdBoss, null), Ending, Endless);
+        Host.BuildList(Menu, Story, Tutorial, () => Climb(s_boss, true),
+            () => Climb(s_secondBoss, false), () => Climb(s_thirdBoss, false), Ending, Endless);
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, string tag = "Untagged")
@@ -347,10 +347,10 @@ public static class Scenes
             "m_instructionObjects", Array.ConvertAll(steps, s => Label(t, "Instruction", s, false).gameObject));
     }
 
-    static void Climb(GameObject boss, string subtitle)
+    static void Climb(GameObject boss, bool subtitle)
     {
         LevelParts(Add<LevelController>(Root("Level")), boss, true);
-        if (subtitle != null)
+        if (subtitle)
         {
             Add<Scene3Subtitle>(Root("Subtitle"), "textBox", Add<Text>(Root("Subtitle text")).gameObject);
         }

@@ -17,6 +17,7 @@ public class MainMenu : MonoBehaviour
 
     public void PlayGame()
     {
+        NewGame();
     }
 
     public void ExitGame()
@@ -27,6 +28,7 @@ public class MainMenu : MonoBehaviour
 
     public void ChangeBackground()
     {
+        background.sprite = background.sprite == background1 ? background2 : background1;
     }
     public void NewGame() => GameController.instance.NewGame();
     public void Continue() => GameController.instance.Continue();

@@ -37,4 +37,6 @@ public class MenuScript : MonoBehaviour
     }
 
     public void MainMenu() => GameController.instance.MainMenu();
+
+    public void Victory() => GameController.instance.Victory();
 }

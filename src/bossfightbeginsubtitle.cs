@@ -10,9 +10,14 @@ public class BossFightBeginSubtitle : MonoBehaviour
     private string bossFightBeginSubtitle = "Let’s be patient and dodge those bullets first…";
     private float time = 0.1f;
 
+    private void Start()
+    {
+        StartCoroutine(ShowText());
+    }
+
 
     /// <summary>
-    /// Types the line one character every 0.1 s. It runs only when started with StartCoroutine.
+    /// Types the line one character every 0.1 s, from Start.
     /// </summary>
     IEnumerator ShowText()
     {

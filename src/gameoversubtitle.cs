@@ -10,9 +10,14 @@ public class GameOverSubtitle : MonoBehaviour
     private string gameOverSubtitle = "So…close";
     private float time = 0.1f;
 
+    private void Start()
+    {
+        StartCoroutine(ShowText());
+    }
+
 
     /// <summary>
-    /// Types "So…close" one character every 0.1 s when started with StartCoroutine.
+    /// Types "So…close" one character every 0.1 s, from Start.
     /// </summary>
     IEnumerator ShowText()
     {

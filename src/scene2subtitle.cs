@@ -10,9 +10,14 @@ public class Scene2Subtitle : MonoBehaviour
     private string scene2Subtitle = "Looks like I lost my Memories, but no matter what, I have to escape from this building!";
     private float time = 0.1f;
 
+    private void Start()
+    {
+        StartCoroutine(ShowText());
+    }
+
 
     /// <summary>
-    /// Types the line one character every 0.1 s. It runs only when started with StartCoroutine.
+    /// Types the line one character every 0.1 s, from Start.
     /// </summary>
     IEnumerator ShowText()
     {

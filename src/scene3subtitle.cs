@@ -10,9 +10,14 @@ public class Scene3Subtitle : MonoBehaviour
     private string scene3Subtitle = "Now I got to jump faster, those spikes look deadly!";
     private float time = 0.1f;
 
+    private void Start()
+    {
+        StartCoroutine(ShowText());
+    }
+
 
     /// <summary>
-    /// Reveals one more character every 0.1 s once started with StartCoroutine.
+    /// Reveals one more character every 0.1 s, from Start.
     /// </summary>
     IEnumerator ShowText()
     {
