@@ -15,6 +15,7 @@ public static class Program
         Scenes.Register();
         SceneManager.LoadScene(0);
         Host.Frame();
+        Host.Frame();
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {

@@ -146,8 +146,6 @@ namespace UnityEngine
 
         public Transform parent => m_parent;
         public Transform root => m_parent == null ? this : m_parent.root;
-        public int childCount => m_children.Count;
-        public Transform GetChild(int index) => m_children[index];
         public Vector3 position
         {
             get => m_parent == null ? localPosition : m_parent.position + localPosition;
@@ -224,7 +222,8 @@ namespace UnityEngine
                         m_stack.Push(nested);
                         continue;
                     case WaitForSeconds wait:
-                        float due = Time.time + wait.m_seconds;
+                        // A little under the due time, so that 0.1 s is 6 frames despite rounding.
+                        float due = Time.time + wait.m_seconds - 0.001f;
                         m_until = () => Time.time >= due;
                         break;
                     case WaitUntil wait:

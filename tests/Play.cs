@@ -32,15 +32,19 @@ public static class Play
             File.WriteAllText(SavePath, save);
         }
         SceneManager.LoadScene(0);
-        Host.Frame();
+        Frames(2);
     }
 
-    /// <summary>A level reached by Continue from a save file, once its fade has cleared.</summary>
+    /// <summary>A level reached by Continue (or Endless) from a save file, run up to its first frame.</summary>
     public static void Level(int level, bool endless = false)
     {
         Menu("{\"level\":" + level + ",\"highestScore\":0,\"endless\":" + (endless ? "true" : "false") + "}");
         Program.Click(endless ? "Endless" : "Continue");
-        Frames(130);
+        while (SceneManager.GetActiveScene().buildIndex == 0)
+        {
+            Host.Frame();
+        }
+        Host.Frame();
     }
 
     public static void Frames(int count)
