@@ -332,12 +332,11 @@ public static class Scenes
             next = Add<HighLight>(light, "m_nextHighLight", next, "m_highLight", i == 0, "m_highLightSprite", lit, "m_normalLightSprite", s_sprite);
         }
         Add<ScrollingPlatform>(Platform("Scrolling", t, 0, 11.5f), "m_speed", 2f);
-        Platform("Platform", t, 4, 14.5f);
-        GameObject monster = Make("Monster", t, 4, 15.25f, "Enemy");
+        Box(Make("Weapon", t, -4, 3.5f, "Weapon"), 0.6f, 0.6f, true);
+        GameObject monster = Make("Monster", t, 4, 10.5f, "Enemy");
         Box(monster, 1, 1, true);
         Add<Monster>(monster);
-        Platform("Platform", t, -4, 14.5f);
-        Box(Make("Weapon", t, -4, 15.5f, "Weapon"), 0.6f, 0.6f, true);
+        Platform("Platform", t, 4, 14.5f);
         Platform("Platform", t, 0, 17.5f);
         GameObject door = Make("Door", t, 0, 18.75f);
         Box(door, 1, 2, true);

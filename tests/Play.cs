@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,6 +46,19 @@ public static class Play
             Host.Frame();
         }
         Host.Frame();
+    }
+
+    public static GameObject Player => LevelController.instance.m_player;
+
+    /// <summary>The first active object of that name.</summary>
+    public static GameObject Named(string name) => Host.Find<Transform>().Select(t => t.gameObject).First(g => g.name == name);
+
+    /// <summary>Stands the player at x, y and runs frames until it is grounded.</summary>
+    public static void Stand(float x, float y)
+    {
+        Player.transform.position = new Vector3(x, y, 0);
+        Frames(20);
+        Assert.True(Player.GetComponent<PlayerController>().Grounded());
     }
 
     public static void Frames(int count)
