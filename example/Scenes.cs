@@ -10,6 +10,7 @@ public static class Scenes
 {
     public const int Ground = 8;
     public const float BossHeight = 40;
+    public const float Arena = BossHeight + 20;
     const float Width = 18;
 
     static Sprite s_sprite;
@@ -27,7 +28,7 @@ public static class Scenes
         s_bullet = Projectile("Player Bullet", 0.3f, 0.3f);
         Add<Bullet>(s_bullet);
         s_laser = Projectile("Bullet", 0.3f, 2f);
-        Add<Laser>(s_laser, "m_speed", 8f);
+        Add<Laser>(s_laser, "m_speed", 4f);
         s_player = PlayerPrefab();
         s_wall = Host.Prefab("Wall");
         s_wall.tag = "Wall";
@@ -168,7 +169,7 @@ public static class Scenes
         if (c is SecondBoss)
         {
             Host.Set(c, "m_bullet", s_laser);
-            Host.Set(c, "laserLifeTime", 4f);
+            Host.Set(c, "laserLifeTime", 8f);
             Host.Set(c, "m_cameraDisplace", 20f);
             if (!endless)
             {
@@ -203,7 +204,7 @@ public static class Scenes
         {
             Body(boss, RigidbodyType2D.Kinematic);
             Host.Set(c, "m_laser", s_laser);
-            Host.Set(c, "laserLifeTime", 4f);
+            Host.Set(c, "laserLifeTime", 8f);
             Host.Set(c, "speed", 3f);
             Host.Set(c, "m_invertInterval", 3f);
             Host.Set(c, "m_startConversation", Talk(boss.transform, false, null, "This is the last floor.", "Your own feet will betray you."));
@@ -353,13 +354,13 @@ public static class Scenes
         {
             Add<Scene3Subtitle>(Root("Subtitle"), "textBox", Add<Text>(Root("Subtitle text")).gameObject);
         }
-        // Steps from the end of generation to the boss arena, 33 below the boss.
+        // Steps from the end of generation to the boss arena, 30 below the boss.
         Transform arena = Root("Arena").transform;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             Platform("Step", arena, i % 2 == 0 ? -4 : 4, BossHeight + 2 + 3 * i);
         }
-        Platform("Arena", arena, 0, BossHeight + 17, 16);
+        Platform("Arena", arena, 0, Arena, 16);
     }
 
     static void Ending()

@@ -1,0 +1,172 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossTests
+{
+    static int Scene => SceneManager.GetActiveScene().buildIndex;
+    static int EnemyShots => Host.Find<Collider2D>().Count(c => c.CompareTag("Bullet"));
+    static Slider HealthBar => Host.Find<Slider>().Single(s => s.gameObject.name == "Health bar");
+
+    /// <summary>Stands the player on the arena floor and lets the start conversation run out.</summary>
+    static void StartFight(int level, int lines)
+    {
+        Play.Level(level);
+        Play.Frames(60);
+        Play.Stand(0, Scenes.Arena + 0.75f);
+        for (int i = 0; i < lines; i++)
+        {
+            Play.Frames(50);
+            Play.Tap(KeyCode.Space);
+        }
+    }
+
+    static void Volley(int shots)
+    {
+        for (int i = 0; i < shots; i++)
+        {
+            Play.Tap(KeyCode.W);
+            Play.Frames(30);
+        }
+    }
+
+    [Fact]
+    public void CannonBossTalksThenFiresAndFallsToBullets()
+    {
+        Play.Level(3);
+        Play.Frames(60);
+        Play.Stand(0, Scenes.Arena + 0.75f);
+        Boss boss = Host.Find<Boss>().Single();
+        Slider bar = HealthBar;
+        Assert.DoesNotContain(Host.Find<Transform>(), t => t.gameObject.name == "Canvas");
+        Assert.Equal(0, LevelController.instance.GetSpike().GetComponent<Rigidbody2D>().velocity.y);
+        Assert.Equal(boss.transform.position.y - 20, CameraController.instance.moveTo.y);
+        float x = Play.Player.transform.position.x;
+        Host.Press(KeyCode.RightArrow);
+        Play.Frames(50);
+        Host.Release(KeyCode.RightArrow);
+        Assert.Equal(x, Play.Player.transform.position.x);
+        Play.Tap(KeyCode.Space);
+        Play.Frames(50);
+        Assert.Equal(0, EnemyShots);
+        Play.Tap(KeyCode.Space);
+        Play.Frames(40);
+        Assert.Equal(1, EnemyShots);
+        Assert.True(Host.Find<Bullet>().Single(b => b.CompareTag("Bullet")).transform.position.x < 0);
+        Assert.InRange(Host.Find<Transform>().First(t => t.gameObject.name == "Cannon" && t.parent == boss.transform).rotation.z, -100, -80);
+        Volley(3);
+        Assert.Equal(4, EnemyShots);
+        Play.Frames(150);
+        Assert.Equal(0, EnemyShots);
+        Assert.Equal(0, bar.value);
+        Assert.False(bar.gameObject.activeSelf);
+        Assert.True(boss.GetComponent<Animator>().GetBool("Destroy"));
+        Assert.Contains(Host.Find<TextMeshProUGUI>(), t => t.text.StartsWith("How"));
+        Play.Frames(250);
+        Assert.Equal(4, Scene);
+    }
+
+    [Fact]
+    public void LaserBossMovesOnItsListFiresLasersAndFallsOnlyToPlayerBullets()
+    {
+        StartFight(4, 2);
+        SecondBoss boss = Host.Find<SecondBoss>().Single();
+        Slider bar = HealthBar;
+        Play.Frames(40);
+        Assert.InRange(boss.transform.position.x, 2.2f, 3.1f);
+        Laser laser = Host.Find<Laser>().Single();
+        Vector2 aim = (Vector2)(Play.Player.transform.position - laser.transform.position);
+        Assert.Equal(aim.normalized.x, laser.direction.x, 1);
+        Assert.Equal(laser.direction.y * 4, laser.GetComponent<Rigidbody2D>().velocity.y, 2);
+        Volley(8);
+        Play.Frames(90);
+        Assert.Equal(0, bar.value);
+        Assert.Empty(Host.Find<Laser>());
+        Play.Frames(50);
+        Play.Tap(KeyCode.Space);
+        Play.Frames(65);
+        Assert.Equal(5, Scene);
+    }
+
+    [Fact]
+    public void FinalBossMovesWithFlippedInputFiresBulletsAndLasersThenTheEnding()
+    {
+        StartFight(5, 2);
+        Rigidbody2D body = Host.Find<ThirdBoss>().Single().GetComponent<Rigidbody2D>();
+        Slider bar = HealthBar;
+        Host.Press(KeyCode.RightArrow);
+        Host.Frame();
+        Assert.Equal(-3, body.velocity.x);
+        Host.Release(KeyCode.RightArrow);
+        Host.Frame();
+        Assert.Equal(0, body.velocity.x);
+        Volley(3);
+        Assert.Single(Host.Find<Bullet>(), b => b.CompareTag("Bullet"));
+        Assert.Empty(Host.Find<Laser>());
+        Play.Frames(90);
+        Assert.Single(Host.Find<Laser>());
+        Host.Press(KeyCode.RightArrow);
+        Host.Frame();
+        Assert.Equal(3, body.velocity.x);
+        Host.Release(KeyCode.RightArrow);
+        Play.Frames(60);
+        Assert.Equal(0, bar.value);
+        Assert.Equal(0, EnemyShots);
+        Play.Frames(50);
+        Play.Tap(KeyCode.Space);
+        Play.Frames(65);
+        Assert.Equal(6, Scene);
+    }
+
+    [Fact]
+    public void EndlessBossesComeInTurnAtGrowingHeightsAndAddToTheScore()
+    {
+        Play.Level(7, true);
+        Play.Frames(60);
+        EndlessLevelController level = (EndlessLevelController)LevelController.instance;
+        GameObject canvas = Play.Named("Canvas");
+        float[] heights = new float[3];
+        for (int i = 0; i < 3; i++)
+        {
+            heights[i] = level.bossHeight;
+            Play.Player.transform.position = new Vector3(0, level.bossHeight - 9, 0);
+            Host.Frame();
+            MonoBehaviour boss = Host.Find<MonoBehaviour>().Single(b => b is EndLessFirstBoss || b is EndlessSecondBoss);
+            Assert.Equal(i == 1, boss is EndlessSecondBoss);
+            Play.Stand(0, boss.transform.position.y - 28.25f);
+            Assert.True(CameraController.instance.inBossFight);
+            Assert.False(canvas.activeSelf);
+            Volley(3);
+            Play.Frames(330);
+            Assert.False(boss);
+            Assert.False(CameraController.instance.inBossFight);
+            Assert.True(canvas.activeSelf);
+        }
+        Assert.Equal(60, heights[1] - heights[0]);
+        Assert.InRange(heights[2] - heights[1], 30, 36);
+        Assert.Equal(Mathf.RoundToInt(level.height) + 300, level.CalculateScore());
+    }
+
+    [Fact]
+    public void EndlessGameOverShowsAndSavesTheHighScoreAndRRestarts()
+    {
+        Play.Level(7, true);
+        Play.Frames(60);
+        Play.Player.transform.position = new Vector3(0, 20, 0);
+        Play.Frames(30);
+        Play.Player.transform.position = LevelController.instance.GetSpike().transform.position;
+        Play.Frames(70);
+        int score = LevelController.instance.CalculateScore();
+        Assert.Equal(20, score);
+        Assert.Contains(Host.Find<TextMeshProUGUI>(), t => t.text == "Your Score: 20\n Highest Score: 20");
+        Assert.Contains("\"highestScore\":20", File.ReadAllText(Play.SavePath));
+        Play.Tap(KeyCode.R);
+        Play.Frames(65);
+        Assert.Equal(7, Scene);
+        Assert.True(Play.Player);
+    }
+}
