@@ -61,6 +61,19 @@ public static class Play
         Assert.True(Player.GetComponent<PlayerController>().Grounded());
     }
 
+    /// <summary>Reads a private field, on the type or a base type.</summary>
+    public static T Field<T>(object target, string name)
+    {
+        for (System.Type t = target.GetType(); ; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (f != null)
+            {
+                return (T)f.GetValue(target);
+            }
+        }
+    }
+
     public static void Frames(int count)
     {
         for (int i = 0; i < count; i++)

@@ -11,6 +11,7 @@ public class SaveTests
         Assert.Equal(4, GameController.instance.currentLevel);
         Assert.Equal(12.5f, GameController.instance.currentHighScore);
         Assert.True(GameController.instance.victory);
+        Assert.Single(Host.Find<TMPro.TextMeshProUGUI>(), t => t.text == "ENDLESS");
         Program.Click("NewGame");
         Assert.Equal("{\"level\":1,\"highestScore\":12.5,\"endless\":true}", File.ReadAllText(Play.SavePath));
     }
