@@ -50,7 +50,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics2D

@@ -25,6 +25,15 @@ public class BossTests
         }
     }
 
+    /// <summary>Lets the defeat conversation's line show, then a key ends it and the next scene loads.</summary>
+    static void TalkOnTo(int scene)
+    {
+        Play.Frames(50);
+        Play.Tap(KeyCode.Space);
+        Play.Frames(65);
+        Assert.Equal(scene, Scene);
+    }
+
     static void Volley(int shots)
     {
         for (int i = 0; i < shots; i++)
@@ -86,10 +95,7 @@ public class BossTests
         Play.Frames(90);
         Assert.Equal(0, bar.value);
         Assert.Empty(Host.Find<Laser>());
-        Play.Frames(50);
-        Play.Tap(KeyCode.Space);
-        Play.Frames(65);
-        Assert.Equal(5, Scene);
+        TalkOnTo(5);
     }
 
     [Fact]
@@ -116,10 +122,7 @@ public class BossTests
         Play.Frames(60);
         Assert.Equal(0, bar.value);
         Assert.Equal(0, EnemyShots);
-        Play.Frames(50);
-        Play.Tap(KeyCode.Space);
-        Play.Frames(65);
-        Assert.Equal(6, Scene);
+        TalkOnTo(6);
     }
 
     [Fact]

@@ -139,7 +139,7 @@ public class LevelTests
         Play.Frames(30);
         Play.Tap(KeyCode.UpArrow);
         Bullet bullet = Assert.Single(Host.Find<Bullet>());
-        Assert.Equal("Player Bullet", bullet.tag);
+        Assert.True(bullet.CompareTag("Player Bullet"));
         Assert.True(bullet.transform.position.y > Play.Player.transform.position.y + 1);
         Play.Frames(300);
         Assert.False(bullet);
