@@ -1,7 +1,6 @@
 // Stands in for the Unity engine: the frame loop, messages, scenes and Instantiate, plus the host side
 // that example/ and the tests use to play the engine's part.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -200,11 +199,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
-                if (result is IEnumerator routine)
-                {
-                    ((MonoBehaviour)target).StartCoroutine(routine);
-                }
+                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
             }
             catch (TargetInvocationException e)
             {

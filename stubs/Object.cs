@@ -43,11 +43,7 @@ namespace UnityEngine
                 Host.s_destroys.Add((obj, Time.time + t));
             }
         }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            go.transform.root.gameObject.m_kept = true;
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).transform.root.gameObject.m_kept = true;
     }
 
     public sealed class GameObject : Object
