@@ -7,8 +7,6 @@ using Xunit;
 
 public class LevelTests
 {
-    static float[] PlatformHeights => Host.Find<Collider2D>().Where(c => c.transform.parent && c.transform.parent.gameObject.name == "Platforms")
-        .Select(c => c.transform.position.y).ToArray();
     static int Played => GameController.instance.GetComponent<AudioSource>().played.Count;
 
     [Fact]
@@ -20,7 +18,7 @@ public class LevelTests
         Collider2D[] walls = Host.Find<Collider2D>().Where(c => c.CompareTag("Wall")).ToArray();
         Assert.Equal(new[] { -9f, 9f }, walls.Select(c => c.transform.position.x).OrderBy(x => x));
         Assert.All(walls, c => Assert.Same(CameraController.instance.transform, c.transform.parent));
-        float[] heights = PlatformHeights;
+        float[] heights = Play.Platforms.Select(p => p.position.y).ToArray();
         Assert.InRange(heights.Length, 10, 14);
         Assert.InRange(heights.Max(), Scenes.BossHeight, Scenes.BossHeight + 3.5f);
         Host.Press(KeyCode.RightArrow);
@@ -31,7 +29,7 @@ public class LevelTests
         Assert.InRange(player.transform.position.x, 1, 9);
         Slider map = Play.Named("Minimap").GetComponent<Slider>();
         Assert.Equal(Scenes.BossHeight, map.maxValue);
-        Vector3 step = Host.Find<Collider2D>().First(c => c.transform.parent && c.transform.parent.gameObject.name == "Platforms").transform.position;
+        Vector3 step = Play.Platforms[0].position;
         Play.Stand(step.x, step.y + 0.75f);
         Assert.Equal(player.transform.position.y, map.value, 3);
     }
@@ -193,8 +191,7 @@ public class LevelTests
         Transform spike = Play.Named("Spike indicator").transform;
         Assert.Equal(30 / (Play.Player.transform.position.y - LevelController.instance.GetSpike().transform.position.y), spike.localScale.y, 3);
         Assert.False(Shown("Boss indicator"));
-        Vector3 step = Host.Find<Collider2D>().First(c => c.transform.parent && c.transform.parent.gameObject.name == "Platforms"
-            && c.transform.position.y > 26 && c.transform.position.y <= 29.5f).transform.position;
+        Vector3 step = Play.Platforms.First(p => p.position.y > 26 && p.position.y <= 29.5f).position;
         Play.Stand(step.x, step.y + 0.75f);
         Play.Frames(150);
         Assert.True(Shown("Boss indicator"));

@@ -50,6 +50,9 @@ public static class Play
 
     public static GameObject Player => LevelController.instance.m_player;
 
+    /// <summary>The generated platforms, lowest first.</summary>
+    public static Transform[] Platforms => Host.Find<Transform>().Where(t => t.parent && t.parent.gameObject.name == "Platforms").ToArray();
+
     /// <summary>The first active object of that name.</summary>
     public static GameObject Named(string name) => Host.Find<Transform>().Select(t => t.gameObject).First(g => g.name == name);
 

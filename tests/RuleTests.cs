@@ -4,13 +4,11 @@ using Xunit;
 
 public class RuleTests
 {
-    static Transform[] Platforms => Host.Find<Transform>().Where(t => t.parent && t.parent.gameObject.name == "Platforms").ToArray();
-
     [Fact]
     public void PlatformRollPicksFromTheTierTableElseAStandardPlatformToASide()
     {
         Play.Level(3);
-        Transform[] platforms = Platforms;
+        Transform[] platforms = Play.Platforms;
         Assert.Contains(platforms, p => p.gameObject.name == "Wide platform");
         Assert.Contains(platforms, p => p.gameObject.name == "Platform");
         Assert.All(platforms.Where(p => p.gameObject.name == "Wide platform"), p => Assert.Equal(0, p.position.x));
@@ -24,21 +22,21 @@ public class RuleTests
     {
         Play.Level(3);
         LevelController level = LevelController.instance;
-        Transform step = Platforms.First(p => p.position.y > 21);
+        Transform step = Play.Platforms.First(p => p.position.y > 21);
         Play.Stand(step.position.x, step.position.y + 0.75f);
         Assert.Equal(1, Play.Field<int>(level, "m_levelIndex"));
-        int count = Platforms.Length;
+        int count = Play.Platforms.Length;
         level.bossHeight = 200;
         Play.Player.transform.position = level.transform.position;
         Play.Frames(2);
-        Transform[] added = Platforms.Skip(count).ToArray();
+        Transform[] added = Play.Platforms.Skip(count).ToArray();
         Assert.Equal(10, added.Length);
         Assert.DoesNotContain(added, p => p.gameObject.name == "Wide platform");
         Assert.Contains(added, p => p.gameObject.name == "Glass");
         level.bossHeight = added[0].position.y;
         Play.Player.transform.position = level.transform.position;
         Play.Frames(2);
-        Assert.Equal(count + 10, Platforms.Length);
+        Assert.Equal(count + 10, Play.Platforms.Length);
     }
 
     [Fact]
