@@ -160,7 +160,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Behaviours()
-            => Objects().SelectMany(go => go.m_components.OfType<MonoBehaviour>()).Where(b => b.m_awoken).ToList();
+            => Find<MonoBehaviour>().Where(b => b.m_awoken).ToList();
 
         /// <summary>Awake for the components of an active object in the scene that have not had it.</summary>
         internal static void Wake(GameObject go)

@@ -58,15 +58,15 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> s_contacts = new HashSet<(Collider2D, Collider2D)>();
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-            => Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPoint(point) - point).magnitude <= radius).ToArray();
-
-        static List<Collider2D> Colliders() => Host.Objects().SelectMany(go => go.m_components.OfType<Collider2D>()).ToList();
+            => Host.Find<Collider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPoint(point) - point).magnitude <= radius).ToArray();
 
         /// <summary>Moves the bodies, pushes dynamic ones out of solid boxes, then sends the contacts that start or end.</summary>
         internal static void Step(float dt)
         {
-            List<Collider2D> colliders = Colliders();
-            foreach (Rigidbody2D body in Host.Objects().SelectMany(go => go.m_components.OfType<Rigidbody2D>()).ToList())
+            List<Collider2D> colliders = Host.Find<Collider2D>();
+            Rigidbody2D[] bodies = colliders.Select(c => c.Body).ToArray();
+            bool[] dynamic = bodies.Select(b => b && b.bodyType == RigidbodyType2D.Dynamic).ToArray();
+            foreach (Rigidbody2D body in Host.Find<Rigidbody2D>())
             {
                 if (body.bodyType == RigidbodyType2D.Dynamic)
                 {
@@ -77,31 +77,30 @@ namespace UnityEngine
                     body.transform.position += (Vector3)(body.velocity * dt);
                 }
             }
-            foreach (Collider2D c in colliders.Where(c => !c.isTrigger && c.Body && c.Body.bodyType == RigidbodyType2D.Dynamic))
+            for (int i = 0; i < colliders.Count; i++)
             {
-                Rigidbody2D body = c.Body;
-                foreach (Collider2D solid in colliders.Where(s => !s.isTrigger && !(s.Body && s.Body.bodyType == RigidbodyType2D.Dynamic)))
+                for (int j = 0; j < colliders.Count && dynamic[i] && !colliders[i].isTrigger; j++)
                 {
+                    Collider2D c = colliders[i], solid = colliders[j];
                     Vector2 overlap = c.Overlap(solid);
-                    if (overlap.x <= 0 || overlap.y <= 0)
+                    if (dynamic[j] || solid.isTrigger || overlap.x <= 0 || overlap.y <= 0)
                     {
                         continue;
                     }
                     Vector2 away = (Vector2)(c.transform.position - solid.transform.position);
                     if (overlap.x < overlap.y)
                     {
-                        body.transform.position += new Vector3(away.x < 0 ? -overlap.x : overlap.x, 0, 0);
-                        body.velocity.x = 0;
+                        bodies[i].transform.position += new Vector3(away.x < 0 ? -overlap.x : overlap.x, 0, 0);
+                        bodies[i].velocity.x = 0;
                     }
                     else
                     {
-                        body.transform.position += new Vector3(0, away.y < 0 ? -overlap.y : overlap.y, 0);
-                        body.velocity.y = 0;
+                        bodies[i].transform.position += new Vector3(0, away.y < 0 ? -overlap.y : overlap.y, 0);
+                        bodies[i].velocity.y = 0;
                     }
                 }
             }
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            Rigidbody2D[] bodies = colliders.Select(c => c.Body).ToArray();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
