@@ -329,7 +329,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string s_dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "climber");
+        static string s_dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "climber");
         /// <summary>The host can point it at another folder; it is made when first read.</summary>
         public static string persistentDataPath
         {
