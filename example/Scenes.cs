@@ -212,7 +212,11 @@ public static class Scenes
         }
         if (endless)
         {
-            // Endless bosses bring their own steps, since generation stops at the boss height.
+            // Endless bosses bring their own steps, since generation stops at the boss height. The boss stands
+            // beside them in its prefab, so they stay when it removes itself and the climb goes on from the arena.
+            GameObject prefab = Host.Prefab(boss.name);
+            boss.transform.SetParent(prefab.transform);
+            boss = prefab;
             for (int i = 0; i < 6; i++)
             {
                 Platform("Step", boss.transform, i % 2 == 0 ? -4 : 4, -48 + 3 * i);
@@ -376,7 +380,10 @@ public static class Scenes
 
     static void Endless()
     {
-        EndlessLevelController level = Add<EndlessLevelController>(Root("Level"), "m_bossInterval", 60f, "m_minBossInterval", 30f,
+        // The batch that Continue makes after a boss (20 up, then 10 platforms at least 3 apart) reaches the next
+        // boss height when the interval is at most 50. The next boss is then placed from where that batch ends, and
+        // the batch after its fight starts one jump above its arena.
+        EndlessLevelController level = Add<EndlessLevelController>(Root("Level"), "m_bossInterval", 50f, "m_minBossInterval", 30f,
             "m_bossObjects", new[] { s_endlessBoss, s_endlessSecondBoss });
         LevelParts(level, null, true);
     }

@@ -43,6 +43,16 @@ public class BossTests
         }
     }
 
+    /// <summary>The lowest platform above the player, which must be within reach: a jump lifts the feet about 4.2, a blink 5.</summary>
+    static Transform NextPlatform(float reach)
+    {
+        float y = Play.Player.transform.position.y;
+        Transform next = Host.Find<Collider2D>().Where(c => c.CompareTag("Platform") && c.transform.position.y > y)
+            .Select(c => c.transform).OrderBy(t => t.position.y).First();
+        Assert.InRange(next.position.y - y, 0, reach - 0.75f);
+        return next;
+    }
+
     [Fact]
     public void CannonBossTalksThenFiresAndFallsToBullets()
     {
@@ -136,11 +146,17 @@ public class BossTests
         for (int i = 0; i < 3; i++)
         {
             heights[i] = level.bossHeight;
-            Play.Player.transform.position = new Vector3(0, level.bossHeight - 9, 0);
-            Host.Frame();
-            MonoBehaviour boss = Host.Find<MonoBehaviour>().Single(b => b is EndLessFirstBoss || b is EndlessSecondBoss);
+            MonoBehaviour boss = null;
+            // Climbs from platform to platform, each within a blink (the floor's first step may need one), up to the
+            // boss's arena, 29 below it.
+            while (!boss || Play.Player.transform.position.y < boss.transform.position.y - 29)
+            {
+                Transform next = NextPlatform(5);
+                Play.Stand(next.position.x, next.position.y + 0.75f);
+                boss = Host.Find<MonoBehaviour>().SingleOrDefault(b => b is EndLessFirstBoss || b is EndlessSecondBoss);
+            }
+            float arena = Play.Player.transform.position.y;
             Assert.Equal(i == 1, boss is EndlessSecondBoss);
-            Play.Stand(0, boss.transform.position.y - 28.25f);
             Assert.True(CameraController.instance.inBossFight);
             Assert.False(canvas.activeSelf);
             Volley(3);
@@ -148,9 +164,12 @@ public class BossTests
             Assert.False(boss);
             Assert.False(CameraController.instance.inBossFight);
             Assert.True(canvas.activeSelf);
+            Assert.True(Play.Player.GetComponent<PlayerController>().Grounded());
+            Assert.Equal(arena, Play.Player.transform.position.y, 1);
+            NextPlatform(4.2f);
         }
-        Assert.Equal(60, heights[1] - heights[0]);
-        Assert.InRange(heights[2] - heights[1], 30, 36);
+        Assert.InRange(heights[1] - heights[0], 50, 53.5f);
+        Assert.InRange(heights[2] - heights[1], 30, 33.5f);
         Assert.Equal(Mathf.RoundToInt(level.height) + 300, level.CalculateScore());
     }
 
