@@ -95,7 +95,7 @@ public class Boss : MonoBehaviour
         }
         // The bar refreshes on any trigger contact, not only on bullet hits.
         m_healthBar.value = m_health;
-        if (m_health <= 0)
+        if (m_health <= 0 && !destroyed)
             StartCoroutine(BossDefeated());
     }
 

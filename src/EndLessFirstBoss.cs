@@ -36,7 +36,7 @@ public class EndLessFirstBoss : Boss
             Destroy(collision.gameObject);
         }
         m_healthBar.value = m_health;
-        if (m_health <= 0)
+        if (m_health <= 0 && !destroyed)
             StartCoroutine(BossDefeated());
     }
     protected override void Update()

@@ -142,7 +142,7 @@ public class SecondBoss : MonoBehaviour
             Destroy(collision.gameObject);
         }
         m_healthBar.value = m_health;
-        if (m_health <= 0)
+        if (m_health <= 0 && !destroyed)
             StartCoroutine(BossDefeated());
     }
 

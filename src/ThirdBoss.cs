@@ -183,7 +183,7 @@ public class ThirdBoss : MonoBehaviour
             Destroy(collision.gameObject);
         }
         m_healthBar.value = m_health;
-        if (m_health <= 0)
+        if (m_health <= 0 && !destroyed)
             StartCoroutine(BossDefeated());
     }
 

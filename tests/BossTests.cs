@@ -85,7 +85,11 @@ public class BossTests
         Assert.False(bar.gameObject.activeSelf);
         Assert.True(boss.GetComponent<Animator>().GetBool("Destroy"));
         Assert.Contains(Host.Find<TextMeshProUGUI>(), t => t.text.StartsWith("How"));
-        Play.Frames(250);
+        // Shots that reach the fallen boss start no second defeat, which would type its line again.
+        Volley(2);
+        Play.Frames(110);
+        Assert.Contains(Host.Find<TextMeshProUGUI>(), t => t.text == "How... could I lose?");
+        Play.Frames(100);
         Assert.Equal(4, Scene);
     }
 
@@ -123,7 +127,10 @@ public class BossTests
         Volley(3);
         Assert.Single(Host.Find<Bullet>(), b => b.CompareTag("Bullet"));
         Assert.Empty(Host.Find<Laser>());
-        Play.Frames(90);
+        // This shot reaches the fallen boss during its last words, and must not start them again: the key still ends them.
+        Play.Frames(30);
+        Play.Tap(KeyCode.W);
+        Play.Frames(58);
         Assert.Single(Host.Find<Laser>());
         Host.Press(KeyCode.RightArrow);
         Host.Frame();
