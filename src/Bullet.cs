@@ -41,7 +41,7 @@ public class Bullet : MonoBehaviour
             //Usamos el punto mas cercano del objeto para restarle a la posicion del personaje y obtener la direccion del punto mas cercano
             Vector2 distance = collision.ClosestPoint(this.transform.position) - new Vector2(this.transform.position.x, this.transform.position.y);
             //Nos abcisas y ordenadas positivas de la direccion de cada punto
-            if ((distance.y > 0 && distance.y > distance.x) || (distance.y < 0 && distance.y < distance.x))
+            if (Mathf.Abs(distance.y) > Mathf.Abs(distance.x))
                 m_rb2d.velocity = new Vector2(m_rb2d.velocity.x, -m_rb2d.velocity.y);
             else
                 m_rb2d.velocity = new Vector2(-m_rb2d.velocity.x, m_rb2d.velocity.y);
