@@ -124,7 +124,10 @@ public class EndlessLevelController : LevelController
 
     public override void BossFight()
     {
-        m_spikeRGBD.velocity = Vector2.zero;
+        if (spike)
+        {
+            m_spikeRGBD.velocity = Vector2.zero;
+        }
         UIController.instance.SetCanvas(false);
     }
 

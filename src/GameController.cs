@@ -205,7 +205,7 @@ public class GameController : MonoBehaviour
             m_inEndlessMode = false;
         }
         Time.timeScale = 1;
-        // Does not set m_isLoadingLevel, so another transition may start during this one.
+        m_isLoadingLevel = true;
         StartCoroutine(SceneTransition(0));
     }
 

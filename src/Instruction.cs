@@ -15,13 +15,17 @@ public class Instruction : MonoBehaviour
         {
             m_nextInstructionTime = Time.time + m_instructionTimes[m_currentIntruction];
         }
+        else
+        {
+            m_nextInstruction = false;
+        }
     }
 
     // Update is called once per frame
     void Update()
     {
         // Each instruction appears after its own delay, counted from the previous one. With no
-        // entries, index 0 would be read once m_nextInstructionTime 0 passes.
+        // entries, Start has already stopped them.
         if (Time.time > m_nextInstructionTime && m_nextInstruction)
         {
             m_instructionObjects[m_currentIntruction].SetActive(true);

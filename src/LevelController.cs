@@ -252,7 +252,10 @@ public class LevelController : MonoBehaviour
 
     public virtual void BossFight()
     {
-        m_spikeRGBD.velocity = Vector2.zero;
+        if (spike)
+        {
+            m_spikeRGBD.velocity = Vector2.zero;
+        }
         UIController.instance.SetCanvas(false);
     }
 

@@ -181,7 +181,7 @@ public class PlayerController : MonoBehaviour
             m_flashIndicatorObject.transform.localPosition = new Vector3(0, flashDistance, 0);
         }
 
-        if (Input.GetKeyUp(KeyCode.F) && Time.time >= flashTime)
+        if (Input.GetKeyUp(KeyCode.F) && Time.time >= flashTime && !dead)
         {
             // Zeroing velocity stops earlier fall speed from carrying into the blink.
             m_rb.velocity = Vector3.zero;
@@ -275,7 +275,7 @@ public class PlayerController : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.collider.CompareTag("Enemy") || collision.collider.CompareTag("Bullet"))
+        if ((collision.collider.CompareTag("Enemy") || collision.collider.CompareTag("Bullet")) && !dead)
         {
             if (m_deathSoundEffect)
             {
@@ -291,6 +291,7 @@ public class PlayerController : MonoBehaviour
             // animation can play.
             m_rb.bodyType = RigidbodyType2D.Static;
             Destroy(gameObject,m_deathTime);
+            dead = true;
         }
     }
 

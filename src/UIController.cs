@@ -40,7 +40,7 @@ public class UIController : MonoBehaviour
             m_spikeIndicator.transform.localScale = Vector3.one * 30 / (m_player.transform.position.y - m_spike.transform.position.y);
             m_bossIndicator.transform.localScale = Vector3.one * 30 / (LevelController.instance.bossHeight - m_player.transform.position.y);
             Vector3 viewportPos = LevelController.instance.mainCamera.WorldToViewportPoint(m_spike.transform.position);
-            if (viewportPos.x > 0 && viewportPos.x < 1 && viewportPos.y > 0 && viewportPos.y < 1)
+            if (LevelController.instance.spike && viewportPos.x > 0 && viewportPos.x < 1 && viewportPos.y > 0 && viewportPos.y < 1)
             {
                 m_spikeIndicator.SetActive(true);
             }
@@ -50,7 +50,7 @@ public class UIController : MonoBehaviour
             }
             // The boss marker is checked at x 0 at the boss height.
             viewportPos = LevelController.instance.mainCamera.WorldToViewportPoint(new Vector3(0, LevelController.instance.bossHeight, 0));
-            if (viewportPos.x > 0 && viewportPos.x < 1 && viewportPos.y > 0 && viewportPos.y < 1)
+            if (LevelController.instance.bossFight && viewportPos.x > 0 && viewportPos.x < 1 && viewportPos.y > 0 && viewportPos.y < 1)
             {
                 m_bossIndicator.SetActive(true);
             }
