@@ -75,10 +75,10 @@ public class BossTests
         Play.Tap(KeyCode.Space);
         Play.Frames(40);
         Assert.Equal(1, EnemyShots);
-        Assert.True(Host.Find<Bullet>().Single(b => b.CompareTag("Bullet")).transform.position.x < 0);
+        Rigidbody2D shot = Host.Find<Bullet>().Single(b => b.CompareTag("Bullet")).GetComponent<Rigidbody2D>();
+        Assert.True(shot.transform.position.x < 0);
         Assert.InRange(Host.Find<Transform>().First(t => t.gameObject.name == "Cannon" && t.parent == boss.transform).rotation.z, -100, -80);
         // A shot that runs level into a platform's side, just under its bottom edge, turns back.
-        Rigidbody2D shot = Host.Find<Bullet>().Single(b => b.CompareTag("Bullet")).GetComponent<Rigidbody2D>();
         Transform step = Host.Find<Transform>().Last(t => t.gameObject.name == "Step");
         shot.transform.position = step.position + new Vector3(3, -0.4f, 0);
         shot.velocity = new Vector2(-6, 0);
