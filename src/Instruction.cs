@@ -6,14 +6,14 @@ public class Instruction : MonoBehaviour
     [SerializeField] private float[] m_instructionTimes;
     private float m_nextInstructionTime;
     private bool m_nextInstruction = true;
-    private int m_currentIntruction;
+    private int m_currentInstruction;
     // Start is called before the first frame update
     void Start()
     {
         // Both arrays must be as long; the shorter one limits how many instructions appear.
-        if (m_nextInstruction && m_currentIntruction < m_instructionObjects.Length && m_currentIntruction < m_instructionTimes.Length)
+        if (m_nextInstruction && m_currentInstruction < m_instructionObjects.Length && m_currentInstruction < m_instructionTimes.Length)
         {
-            m_nextInstructionTime = Time.time + m_instructionTimes[m_currentIntruction];
+            m_nextInstructionTime = Time.time + m_instructionTimes[m_currentInstruction];
         }
         else
         {
@@ -28,11 +28,11 @@ public class Instruction : MonoBehaviour
         // entries, Start has already stopped them.
         if (Time.time > m_nextInstructionTime && m_nextInstruction)
         {
-            m_instructionObjects[m_currentIntruction].SetActive(true);
-            m_currentIntruction++;
-            if (m_currentIntruction < m_instructionObjects.Length && m_currentIntruction < m_instructionTimes.Length)
+            m_instructionObjects[m_currentInstruction].SetActive(true);
+            m_currentInstruction++;
+            if (m_currentInstruction < m_instructionObjects.Length && m_currentInstruction < m_instructionTimes.Length)
             {
-                m_nextInstructionTime = Time.time + m_instructionTimes[m_currentIntruction];
+                m_nextInstructionTime = Time.time + m_instructionTimes[m_currentInstruction];
             }
             else
             {
