@@ -73,10 +73,10 @@ public class Boss : MonoBehaviour
                 {
                     // The counter wraps over the fire points: with 3 points, shots come from 0, 1,
                     // 2, 0 and so on.
-                    var lineal = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
-                    bullets.Add(lineal);
+                    var bulletClone = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
+                    bullets.Add(bulletClone);
                     Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position).normalized;
-                    lineal.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
+                    bulletClone.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
                     m_currentCannon++;
                     // The interval scales with remaining health. With interval 2, health 8 gives 2
                     // s and health 4 gives 1 s, so the boss fires faster as it weakens.

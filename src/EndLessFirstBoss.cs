@@ -69,10 +69,10 @@ public class EndLessFirstBoss : Boss
 
                 if (Time.time >= m_attackTime)
                 {
-                    var lineal = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
-                    bullets.Add(lineal);
+                    var bulletClone = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
+                    bullets.Add(bulletClone);
                     Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position).normalized;
-                    lineal.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
+                    bulletClone.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
                     m_currentCannon++;
                     m_attackTime = Time.time + m_attackInterval * m_health / 8;
                 }

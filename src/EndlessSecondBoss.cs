@@ -44,14 +44,14 @@ public class EndlessSecondBoss : SecondBoss
 
             if (inBossFight && !destroyed && Time.time >= m_attackTime)
             {
-                var lineal = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
-                bullets.Add(lineal);
+                var laserClone = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
+                bullets.Add(laserClone);
                 Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position).normalized;
                 float angle = Mathf.Atan2(bulletDir.y, bulletDir.x) * Mathf.Rad2Deg;
-                lineal.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
-                lineal.GetComponent<Laser>().direction = bulletDir;
+                laserClone.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
+                laserClone.GetComponent<Laser>().direction = bulletDir;
                 // Each laser is removed after laserLifeTime whatever it hits.
-                Destroy(lineal, laserLifeTime);
+                Destroy(laserClone, laserLifeTime);
                 m_currentCannon++;
                 // This adds to the previous due time, not to Time.time, so after one long frame
                 // the missed shots fire one per frame until the schedule catches up.

@@ -74,14 +74,14 @@ public class SecondBoss : MonoBehaviour
 
             if (inBossFight && !destroyed && Time.time >= m_attackTime)
             {
-                var lineal = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
-                bullets.Add(lineal);
+                var laserClone = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
+                bullets.Add(laserClone);
                 Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position).normalized;
                 float angle = Mathf.Atan2(bulletDir.y, bulletDir.x) * Mathf.Rad2Deg;
                 // The -90 turns the laser's local up axis onto the aim direction.
-                lineal.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
-                lineal.GetComponent<Laser>().direction = bulletDir;
-                Destroy(lineal, laserLifeTime);
+                laserClone.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
+                laserClone.GetComponent<Laser>().direction = bulletDir;
+                Destroy(laserClone, laserLifeTime);
                 m_currentCannon++;
                 // The next time is added to the previous due time, so after a long frame the
                 // lasers catch up one per frame.

@@ -98,10 +98,10 @@ public class ThirdBoss : MonoBehaviour
 
                 if (Time.time >= m_attackTime)
                 {
-                    var lineal = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
-                    bullets.Add(lineal);
+                    var bulletClone = Instantiate(m_bullet, m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position, Quaternion.identity);
+                    bullets.Add(bulletClone);
                     Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentCannon % m_fireTransforms.Length].position).normalized;
-                    lineal.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
+                    bulletClone.GetComponent<Bullet>().SetVelocity(bulletDir * m_bulletSpeed);
                     m_currentCannon++;
                     // Unlike the other cannon bosses, the bullet interval here does not depend on
                     // health.
@@ -112,13 +112,13 @@ public class ThirdBoss : MonoBehaviour
                 {
                     // Lasers keep their own counter and cycle through the fire points apart from
                     // the bullets.
-                    var lineal = Instantiate(m_laser, m_fireTransforms[m_currentLaser % m_fireTransforms.Length].position, Quaternion.identity);
-                    bullets.Add(lineal);
+                    var laserClone = Instantiate(m_laser, m_fireTransforms[m_currentLaser % m_fireTransforms.Length].position, Quaternion.identity);
+                    bullets.Add(laserClone);
                     Vector2 bulletDir = (LevelController.instance.m_player.transform.position - m_fireTransforms[m_currentLaser % m_fireTransforms.Length].position).normalized;
                     float angle = Mathf.Atan2(bulletDir.y, bulletDir.x) * Mathf.Rad2Deg;
-                    lineal.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
-                    lineal.GetComponent<Laser>().direction = bulletDir;
-                    Destroy(lineal, laserLifeTime);
+                    laserClone.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
+                    laserClone.GetComponent<Laser>().direction = bulletDir;
+                    Destroy(laserClone, laserLifeTime);
                     m_currentLaser++;
                     // This adds to the previous due time, so after a long frame the lasers catch
                     // up one per frame.
