@@ -47,7 +47,7 @@ public class EndlessLevelController : LevelController
             {
                 // Spike speed grows with height but is capped. Example: spikeSpeed 1, ratio 0.01,
                 // y 150 gives 2.5, clamped to 2.
-                m_spikeRGBD.velocity = new Vector2(0, Mathf.Min(m_maxSpikeSpeed, spikeSpeed + m_player.transform.position.y * m_heightSpeedRatio));
+                m_spikeRigidbody.velocity = new Vector2(0, Mathf.Min(m_maxSpikeSpeed, spikeSpeed + m_player.transform.position.y * m_heightSpeedRatio));
             }
             if (m_player.transform.position.y > m_levels[m_levelIndex].maxHeight && m_levelIndex < m_levels.Length - 1)
             {
@@ -108,8 +108,8 @@ public class EndlessLevelController : LevelController
         if (spike)
         {
             m_spikeInstance = Instantiate(spikes);
-            m_spikeRGBD = m_spikeInstance.GetComponent<Rigidbody2D>();
-            m_spikeRGBD.velocity = new Vector2(0, spikeSpeed);
+            m_spikeRigidbody = m_spikeInstance.GetComponent<Rigidbody2D>();
+            m_spikeRigidbody.velocity = new Vector2(0, spikeSpeed);
         }
     }
 
@@ -126,7 +126,7 @@ public class EndlessLevelController : LevelController
     {
         if (spike)
         {
-            m_spikeRGBD.velocity = Vector2.zero;
+            m_spikeRigidbody.velocity = Vector2.zero;
         }
         UIController.instance.SetCanvas(false);
     }

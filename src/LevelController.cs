@@ -47,7 +47,7 @@ public class LevelController : MonoBehaviour
     [SerializeField] protected GameObject wall;
     [SerializeField] protected GameObject spikes;
     protected GameObject m_spikeInstance;
-    protected Rigidbody2D m_spikeRGBD;
+    protected Rigidbody2D m_spikeRigidbody;
     [SerializeField] protected float spikeSpeed;
     [SerializeField] protected float m_heightSpeedRatio;
     [SerializeField] protected GameObject m_bossObject;
@@ -90,7 +90,7 @@ public class LevelController : MonoBehaviour
             if (spike)
             {
                 // Spikes speed up the higher the player climbs, with no cap here.
-                m_spikeRGBD.velocity = new Vector2(0, spikeSpeed + m_player.transform.position.y * m_heightSpeedRatio);
+                m_spikeRigidbody.velocity = new Vector2(0, spikeSpeed + m_player.transform.position.y * m_heightSpeedRatio);
             }
             // Advances the difficulty tier once per frame while the player is above its limit,
             // never past the last one.
@@ -140,8 +140,8 @@ public class LevelController : MonoBehaviour
         if (spike)
         {
             m_spikeInstance = Instantiate(spikes);
-            m_spikeRGBD = m_spikeInstance.GetComponent<Rigidbody2D>();
-            m_spikeRGBD.velocity = new Vector2(0, spikeSpeed);
+            m_spikeRigidbody = m_spikeInstance.GetComponent<Rigidbody2D>();
+            m_spikeRigidbody.velocity = new Vector2(0, spikeSpeed);
         }
     }
 
@@ -254,7 +254,7 @@ public class LevelController : MonoBehaviour
     {
         if (spike)
         {
-            m_spikeRGBD.velocity = Vector2.zero;
+            m_spikeRigidbody.velocity = Vector2.zero;
         }
         UIController.instance.SetCanvas(false);
     }
