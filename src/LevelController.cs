@@ -220,12 +220,12 @@ public class LevelController : MonoBehaviour
         return m_standardPlatform;
     }
 
-    public void InitNewLevel(int level)
+    public void InitNewLevel(int platformCount)
     {
         // This object is the generation trigger; it is placed where the new batch starts, so
         // touching it spawns the next one.
         transform.position = lastPlatform;
-        for (int i = 0; i < level; i++)
+        for (int i = 0; i < platformCount; i++)
         {
             InitNewPlatform();
         }
