@@ -34,7 +34,7 @@ public class BackGround : MonoBehaviour
     {
         // Tile n goes at height n × m_distance and the prefabs repeat in order. With 2 prefabs and
         // distance 10, tile 3 is prefab 1 at y 30.
-        Instantiate(m_backgrounds[m_bgIndex % m_backgrounds.Length], new Vector3(0, 0 + m_distance * m_bgIndex, 0), Quaternion.identity, m_background.transform);
+        Instantiate(m_backgrounds[m_bgIndex % m_backgrounds.Length], new Vector3(0, m_distance * m_bgIndex, 0), Quaternion.identity, m_background.transform);
         m_bgIndex++;
     }
 

@@ -131,9 +131,7 @@ public class ThirdBoss : MonoBehaviour
                     m_invertMovement = !m_invertMovement;
                 }
 
-                float dir = m_rb.velocity.x / 2;
-
-                dir = Move();
+                float dir = Move();
 
                 // Vertical velocity is set to zero every fight frame, so the boss moves only
                 // sideways.
